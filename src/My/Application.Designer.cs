@@ -1,0 +1,3 @@
+namespace WiRNS_RSS.My
+{
+}
