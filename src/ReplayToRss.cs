@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using System.Xml.XPath;
 using System.IO;
@@ -40,6 +42,7 @@ namespace WiRNS_RSS
             RssChannel oChannel;
             RssFeed oFeed;
             RssItem oItem;
+            var lItems = new List<RssItem>();
 
             string sRootNode = "";
             string sTitle = "";
@@ -101,9 +104,14 @@ namespace WiRNS_RSS
                         oItem.Title = sTitle;
                         oItem.Description = sDesc;
                         oItem.PubDate = dGmt;
-                        oChannel.Items.Add(oItem);
+                        lItems.Add(oItem);
                     }
                 }
+
+                // Newest shows first; OrderByDescending is stable, so shows with the same start
+                // time keep their guide order.
+                foreach (RssItem oSorted in lItems.OrderByDescending(o => o.PubDate))
+                    oChannel.Items.Add(oSorted);
 
                 oxr = null;
 
