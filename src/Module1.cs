@@ -16,8 +16,8 @@ namespace WiRNS_RSS
     {
 
         /// <summary>
-        /// Gates all console output; set to true at start-up and also passed to CreateRSS to list
-        /// shows as they are found.
+        /// Gates all console output; true unless the /silent switch is given, and also passed to
+        /// CreateRSS to list shows as they are found.
         /// </summary>
         private static bool bP;
 
@@ -27,7 +27,7 @@ namespace WiRNS_RSS
             string[] args;
             string sInput = "", sOutput = "", sCurDir = "";
             args = System.Environment.GetCommandLineArgs();
-            string sSwitch1 = "", sSwitch2 = "";
+            string sSwitch1 = "", sSwitch2 = "", sSwitch3 = "";
             try
             {
                 // With fewer arguments, the out-of-range index is swallowed, leaving the missing
@@ -35,12 +35,21 @@ namespace WiRNS_RSS
                 // empty.
                 sSwitch1 = Strings.LCase(args[1]);
                 sSwitch2 = Strings.LCase(args[2]);
+                sSwitch3 = Strings.LCase(args[3]);
             }
             catch (Exception ex)
             {
             }
 
             bP = true;
+            // "/silent" may stand in the place of OutputFile or after it.
+            if (string.Compare(sSwitch2, "/silent", false) == 0)
+            {
+                bP = false;
+                sSwitch2 = "";
+            }
+            if (string.Compare(sSwitch3, "/silent", false) == 0)
+                bP = false;
             OutputInfo("WiRNS-RSS v1.1 - Generates RSS feeds based on WiRNS ReplayTV Guide XML files.");
             OutputInfo("(c) 2007 - Sam Porter - www.sam-porter.example - All Rights Reserved.");
             OutputInfo("");
