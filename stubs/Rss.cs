@@ -81,7 +81,7 @@ namespace Rss
                 {
                     oWriter.WriteStartElement("channel");
                     oWriter.WriteElementString("title", oChannel.Title);
-                    oWriter.WriteElementString("link", oChannel.Link == null ? "" : oChannel.Link.ToString());
+                    oWriter.WriteElementString("link", oChannel.Link.ToString());
                     oWriter.WriteElementString("description", oChannel.Description);
                     WriteDate(oWriter, "lastBuildDate", oChannel.LastBuildDate);
                     foreach (RssItem oItem in oChannel.Items.lItems)
