@@ -111,9 +111,14 @@ namespace WiRNS_RSS
                 OutputInfo("");
                 var x = new ReplayToRss(sInput, sOutput);
                 bResult = false;
-                // The result is not reported, and sError is not printed, so a failed conversion
-                // still ends with "Done.".
+                // A failed conversion is reported with sError, as the input errors above are.
                 bResult = x.CreateRSS(bP);
+                if (!bResult)
+                {
+                    OutputInfo("  Error: " + x.sError);
+                    OutputInfo("");
+                    return;
+                }
             }
             OutputInfo("");
             OutputInfo("Done.");

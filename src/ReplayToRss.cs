@@ -18,7 +18,7 @@ namespace WiRNS_RSS
     {
         string sInputFile;
         string sOutputFile;
-        string sError;
+        public string sError;
 
         public ReplayToRss(string sInput, string sOutput)
         {
@@ -85,7 +85,7 @@ namespace WiRNS_RSS
                 while ((oxr.Read()))
                 {
                     sRootNode = (oxr.Name.ToString());
-                    if (Strings.LCase(sRootNode) == "show")
+                    if (oxr.NodeType == XmlNodeType.Element && Strings.LCase(sRootNode) == "show")
                     {
                         iFeed += 1;
                         sTitle = Module1.stit(oxr.GetAttribute("title"));

@@ -101,6 +101,16 @@ namespace WiRNS_RSS.Tests
             Assert.Empty(Directory.GetFiles(sDir));
         }
 
+        [Fact]
+        public void FailedConversion_IsReported_InsteadOfDone()
+        {
+            string sDir = NewDir();
+            File.WriteAllText(Path.Combine(sDir, "in.xml"), "<guide>");
+            string sOutput = Run(sDir, @".\in.xml .\out.xml");
+            Assert.Contains("  Error: Exception: System.Xml.XmlException", sOutput);
+            Assert.DoesNotContain("Done.", sOutput);
+        }
+
         [Theory]
         [InlineData(@".\in.xml /silent", "in-rss.xml")]
         [InlineData(@".\in.xml .\out.xml /SILENT", "out.xml")]

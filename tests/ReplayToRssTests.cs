@@ -30,7 +30,7 @@ namespace WiRNS_RSS.Tests
         {
             string sFeed;
             Assert.True(Convert("<guide>" + Show("A", "2007-03-12 20:00:00") + Show("B", "2007-03-14 20:00:00")
-                + Show("C", "2007-03-13 20:00:00") + Show("D", "2007-03-14 20:00:00") + "</guide>", out sFeed));
+                + Show("C", "2007-03-13 20:00:00").Replace("/>", "></show>") + Show("D", "2007-03-14 20:00:00") + "</guide>", out sFeed));
             Assert.Equal(new[] { "B", "D", "C", "A" }, ProgramTests.Items(sFeed).Select(o => o.Element("title").Value.Substring(0, 1)));
             Assert.Equal("Wed, 14 Mar 2007 20:00:00 GMT", XDocument.Load(sFeed).Root.Element("channel").Element("lastBuildDate").Value);
         }
