@@ -19,7 +19,7 @@ namespace WiRNS_RSS
         /// Gates all console output; true unless the /silent switch is given, and also passed to
         /// CreateRSS to list shows as they are found.
         /// </summary>
-        private static bool bP;
+        private static bool bShowOutput;
 
         [System.STAThread()]
         public static void Main()
@@ -41,15 +41,15 @@ namespace WiRNS_RSS
             {
             }
 
-            bP = true;
+            bShowOutput = true;
             // "/silent" may stand in the place of OutputFile or after it.
             if (string.Compare(sSwitch2, "/silent", false) == 0)
             {
-                bP = false;
+                bShowOutput = false;
                 sSwitch2 = "";
             }
             if (string.Compare(sSwitch3, "/silent", false) == 0)
-                bP = false;
+                bShowOutput = false;
             OutputInfo("WiRNS-RSS v1.1 - Generates RSS feeds based on WiRNS ReplayTV Guide XML files.");
             OutputInfo("(c) 2007 - Sam Porter - www.sam-porter.example - All Rights Reserved.");
             OutputInfo("");
@@ -109,13 +109,13 @@ namespace WiRNS_RSS
                     sOutput = AddTrailingSlash(sCurDir) + sOutput;
                 OutputInfo("Output File: " + sOutput);
                 OutputInfo("");
-                var x = new ReplayToRss(sInput, sOutput);
+                var oReplayToRss = new ReplayToRss(sInput, sOutput);
                 bResult = false;
                 // A failed conversion is reported with sError, as the input errors above are.
-                bResult = x.CreateRSS(bP);
+                bResult = oReplayToRss.CreateRSS(bShowOutput);
                 if (!bResult)
                 {
-                    OutputInfo("  Error: " + x.sError);
+                    OutputInfo("  Error: " + oReplayToRss.sError);
                     OutputInfo("");
                     return;
                 }
@@ -178,7 +178,7 @@ namespace WiRNS_RSS
         }
         public static void OutputInfo(string sMessage)
         {
-            if (bP)
+            if (bShowOutput)
                 Console.WriteLine(sMessage);
         }
         public static string GetNameWithoutExtension(string sFilename)

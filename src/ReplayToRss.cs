@@ -44,7 +44,7 @@ namespace WiRNS_RSS
             RssItem oItem;
             var lItems = new List<RssItem>();
 
-            string sRootNode = "";
+            string sNodeName = "";
             string sTitle = "";
             string sDesc = "";
             try
@@ -74,7 +74,7 @@ namespace WiRNS_RSS
                 sDesc = "";
                 dGmt = DateAndTime.Now;
                 dLocal = DateAndTime.Now;
-                sRootNode = "";
+                sNodeName = "";
                 oItem = new RssItem();
 
 
@@ -84,8 +84,8 @@ namespace WiRNS_RSS
                 // are ignored.
                 while ((oxr.Read()))
                 {
-                    sRootNode = (oxr.Name.ToString());
-                    if (oxr.NodeType == XmlNodeType.Element && Strings.LCase(sRootNode) == "show")
+                    sNodeName = (oxr.Name.ToString());
+                    if (oxr.NodeType == XmlNodeType.Element && Strings.LCase(sNodeName) == "show")
                     {
                         iFeed += 1;
                         sTitle = Module1.stit(oxr.GetAttribute("title"));
