@@ -1,18 +1,14 @@
 using System;
-using System.Xml.XPath;
-using System.IO;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
-using Rss;
 
 namespace WiRNS_RSS
-
 {
     /// <summary>
     /// Entry point plus small helpers shared with ReplayToRss.
     /// </summary>
     [Microsoft.VisualBasic.CompilerServices.StandardModule()]
-        internal sealed class Module1
+    internal sealed class Module1
     {
 
         /// <summary>
@@ -37,7 +33,7 @@ namespace WiRNS_RSS
                 sSwitch2 = Strings.LCase(args[2]);
                 sSwitch3 = Strings.LCase(args[3]);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
 
@@ -110,7 +106,6 @@ namespace WiRNS_RSS
                 OutputInfo("Output File: " + sOutput);
                 OutputInfo("");
                 var oReplayToRss = new ReplayToRss(sInput, sOutput);
-                bResult = false;
                 // A failed conversion is reported with sError, as the input errors above are.
                 bResult = oReplayToRss.CreateRSS(bShowOutput);
                 if (!bResult)
@@ -130,7 +125,7 @@ namespace WiRNS_RSS
         /// </summary>
         public static string stit(object v)
         {
-            if ((v == null))
+            if (v == null)
                 return "";
             if (Information.IsDBNull(v))
                 return "";
@@ -142,7 +137,7 @@ namespace WiRNS_RSS
         /// </summary>
         public static int intit(object v)
         {
-            if ((v == null))
+            if (v == null)
                 return 0;
             if (Information.IsDBNull(v))
                 return 0;
@@ -171,7 +166,7 @@ namespace WiRNS_RSS
                 var oFile = new System.IO.FileInfo(sFileFullPath);
                 return oFile.Exists;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using System.Xml.XPath;
 using System.IO;
 using Rss;
 using Microsoft.VisualBasic;
@@ -35,7 +34,6 @@ namespace WiRNS_RSS
             bool bResult = true;
             int iFeed = 0;
             string sDoc = "";
-            iFeed = 0;
             sError = "";
             DateTime dGmt, dLocal;
             XmlReader oxr;
@@ -82,9 +80,9 @@ namespace WiRNS_RSS
                 oxr = XmlReader.Create(new StringReader(sDoc));
                 // Any element named "show" in any case, at any depth, becomes an item; other nodes
                 // are ignored.
-                while ((oxr.Read()))
+                while (oxr.Read())
                 {
-                    sNodeName = (oxr.Name.ToString());
+                    sNodeName = oxr.Name;
                     if (oxr.NodeType == XmlNodeType.Element && Strings.LCase(sNodeName) == "show")
                     {
                         iFeed += 1;
